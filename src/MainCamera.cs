@@ -92,9 +92,9 @@ public class MainCamera : MonoBehaviour {
 
 	// Call from script value.
 	public void SetCamOffset (string offset) {
-		// TryParse writes 0 to camOffsetFactor on failure, yet the early return skips the rotation
-		// refresh. The next swipe then works from 0.
-		if ( !float.TryParse(offset, out camOffsetFactor) ) { return; }
+		float factor;
+		if ( !float.TryParse(offset, out factor) ) { return; }	// Wrong input -> return
+		camOffsetFactor = factor;
 		RefreshQuat();	
 	}
 
