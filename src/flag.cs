@@ -74,7 +74,7 @@ public class Flag : MonoBehaviour {
 		if (curIndex != newIndex) {
 			// If the requested set is not ready, the current animation keeps playing. Before any
 			// set has been ready, Update returns early.
-			if (newIndex >= animList.Length || !animStatus[newIndex]) {
+			if (newIndex < 0 || newIndex >= animList.Length || !animStatus[newIndex]) {
 				if (curIndex == -1) {	// While other animations are being loaded
 					return;
 				}

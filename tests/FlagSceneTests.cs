@@ -6,8 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Each test builds the example's scene and plays it through the stand-in's frame loop. The tests of one
-// class run one after another, as the engine's state is shared.
+// Each test builds the example's scene and plays it through the stand-in's frame loop, one test at a time.
 public class FlagSceneTests {
 
 	private static T PrivateField<T> (object owner, string name) {
@@ -73,6 +72,10 @@ public class FlagSceneTests {
 		Assert.InRange(mainCamera.flag.GetComponentInChildren<MeshFilter>().mesh.vertices[3].z, 0.1f, 0.2f);	// Key set 2's range
 		Assert.Equal(new[] { true, false, false }, new[] { mainCamera.windblownParticles1.activeSelf, mainCamera.windblownParticles2.activeSelf, mainCamera.windblownParticles3.activeSelf });
 		Assert.InRange(mainCamera.flagWrapper.transform.position.y, 33.6f, 34.22f);		// Heading for 34.22
+
+		mainCamera.camRig.SendMessage("SetWindSpeed", "4");		// No key set: key set 2 keeps playing
+		Program.PlaySecond(mainCamera);
+		Assert.InRange(mainCamera.flag.GetComponentInChildren<MeshFilter>().mesh.vertices[3].z, 0.1f, 0.2f);
 	}
 
 	[Fact]
