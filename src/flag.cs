@@ -182,7 +182,7 @@ public class Flag : MonoBehaviour {
 		for (int i=0; i<keySetList.Length; i++) {
 
 			// Priority to currently playing animation
-			if (i != newIndex && !animStatus[newIndex]) {
+			if (i != newIndex && newIndex >= 0 && newIndex < animStatus.Length && !animStatus[newIndex]) {
 				forcedLoad = true;
 				tempI = i;
 				i = newIndex;

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's WWW, for running the scripts outside Unity. It reads only
-// jar:file://ARCHIVE!/ENTRY, an entry of a zip archive such as an Android package, and it reads it at
-// once.
+// jar:file://ARCHIVE!/ENTRY, an entry of a zip archive, and it reads it at once.
 using System;
 using System.IO;
 using System.IO.Compression;
