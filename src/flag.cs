@@ -257,8 +257,8 @@ public class Flag : MonoBehaviour {
 	}
 	
 	private byte GetHexValue (char left, char right) {
-		int l = (int)left;
-		int r = (int)right;
+		int l = left;
+		int r = right;
 		// Maps '0'-'9' to 0-9 and 'A'-'F' to 10-15 (ASCII 65-70 minus 55). Only uppercase hex is
 		// handled. For example, "3F" gives (3<<4)+15 = 63.
 		return (byte)(((l < 58 ? l-48 : l-55) << 4) + (r < 58 ? r-48 : r-55));
